@@ -106,7 +106,7 @@ public enum Sfx {            // Sound effects ID
     /// <summary>
     /// Order matters if IDs are stored or used as indices elsewhere.
     /// </summary>
-    Click, Win, Rotator, BrickStone, BrickWood, BrickMetal, Contact
+    Click, Win, Rotator, BrickStone, BrickWood, BrickMetal, Contact, Glass1
 };
 
 // ################################################################
