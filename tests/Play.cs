@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -14,8 +15,10 @@ public sealed class Play : IDisposable
 
     public Play(int profileLevel = 0, bool sfx = true)
     {
-        Directory.CreateDirectory(Folder);
-        Application.persistentDataPath = Folder;
+        Directory.CreateDirectory(Path.Combine(Folder, "Resources"));
+        foreach (string level in Directory.GetFiles(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Resources")))
+            File.Copy(level, Path.Combine(Folder, "Resources", Path.GetFileName(level)));
+        Application.persistentDataPath = Application.dataPath = Folder;
         if (profileLevel > 0) new DataManager.Profile(profileLevel, sfx) { Tutor = false }.Save(ProfilePath);
         foreach (Type t in new[] { typeof(GameManager), typeof(DataManager), typeof(GUIManager), typeof(SfxManager), typeof(LogManager) })
         {
@@ -45,12 +48,24 @@ public sealed class Play : IDisposable
         return string.Join(" ", Scene.Audio.Played.ConvertAll(p => p.Key));
     }
 
+    // Starts the profile's level from the map.
+    public Play Start() { return Run("Return", "Return"); }
+
+    // A shot released just after the hammer starts to swing, then the time it takes to fly off.
+    public string Shoot(float seconds = 20f) { return Sounds("hold RightArrow 0.1", "UpArrow", "wait " + seconds); }
+
     public bool Shown(GUIPanel panel) { return Gui.GetPanel(panel).activeSelf; }
 
     public string Log()
     {
         using (var s = new FileStream(Path.Combine(Folder, "GlassSmash.log"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             return new StreamReader(s).ReadToEnd();
+    }
+
+    // The screen point over a world point, as the start's `x,y`.
+    public static string Pixel(float x, float y)
+    {
+        return string.Format(CultureInfo.InvariantCulture, "{0},{1}", (x / (7f * 1280f / 720f) + 1f) * 640f, (y / 7f + 1f) * 360f);
     }
 
     public void Dispose()
