@@ -32,18 +32,18 @@ public class GameScene
 
         var prefabs = Make("Prefabs", root);
         prefabs.SetActive(false);
-        GameObject hammer = Body(Make("Hammer", prefabs, "ham", 13, new Vector3(0.5f, 0.5f, 0.5f)), 1f);
+        GameObject hammer = Body(Make("Hammer", prefabs, "ham", 13, new Vector3(0.5f, 0.5f, 0.5f)));
         hammer.AddComponent<HammerCollChecker>();
         GameObject brick = Make("Brick", prefabs, "brk", 8, Vector3.one);
         brick.AddComponent<Collider>();
         brick.AddComponent<Renderer>();
-        GameObject ball = Body(Make("Ball", prefabs, "bll", 9, new Vector3(0.5f, 0.5f, 0.5f)), 1f);
+        GameObject ball = Body(Make("Ball", prefabs, "bll", 9, new Vector3(0.5f, 0.5f, 0.5f)));
         ball.AddComponent<BallCollChecker>();
         var targets = new List<GameObject>();
         var debris = new List<GameObject>();
         foreach (string kind in Enum.GetNames(typeof(TargetKind)))
         {
-            GameObject target = Body(Make(kind, prefabs, "trg", 9, new Vector3(0.4f, 0.6f, 0.4f)), 1f);
+            GameObject target = Body(Make(kind, prefabs, "trg", 9, new Vector3(0.4f, 0.6f, 0.4f)));
             target.GetComponent<Renderer>().materials = new[] { new Material(), new Material() };
             target.AddComponent<TargetCollChecker>();
             targets.Add(target);
@@ -123,9 +123,9 @@ public class GameScene
         return go;
     }
 
-    static GameObject Body(GameObject go, float mass)
+    static GameObject Body(GameObject go)
     {
-        go.AddComponent<Rigidbody>().mass = mass;
+        go.AddComponent<Rigidbody>();
         go.AddComponent<Collider>();
         go.AddComponent<Renderer>();
         return go;

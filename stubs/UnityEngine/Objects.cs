@@ -21,7 +21,6 @@ namespace UnityEngine
 
         public virtual string name { get; set; }
         public int GetInstanceID() { return id; }
-        public override string ToString() { return name; }
 
         // A destroyed object equals null and is false.
         public static implicit operator bool(Object o) { return !ReferenceEquals(o, null) && !o.destroyed; }
