@@ -79,6 +79,7 @@ public class StartTests
             Engine.Shutdown();
             using (RegistryKey company = Registry.CurrentUser.OpenSubKey(key))
                 Assert.Null(company.OpenSubKey(Application.productName));
+            Registry.CurrentUser.DeleteSubKeyTree(key);
             using (new FileStream(Path.Combine(play.Folder, "GlassSmash.log"), FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }
         }
     }
