@@ -77,8 +77,7 @@ public class GameScene
 
         var sfx = Make("SfxManager", root);
         Audio = sfx.AddComponent<AudioSource>();
-        var clips = new[] { "Click", "Win", "Rotator", "BrickStone", "BrickWood", "BrickMetal", "Contact" }
-            .Concat(Enumerable.Range(1, 14).Select(i => "Glass" + i));
+        var clips = Enum.GetNames(typeof(Sfx)).Take((int)Sfx.Glass1).Concat(Enumerable.Range(1, 14).Select(i => "Glass" + i));
         Serialize(sfx.AddComponent<SfxManager>(), "GameSfx", clips.Select(n => new AudioClip { name = n }).ToList());
 
         var canvas = Make("Canvas", root);
@@ -139,9 +138,11 @@ public class GameScene
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }
 
-    static void RunFrames(float seconds)
+    static int Frames(string seconds) { return (int)Math.Round(Number(seconds) * 60f); }
+
+    static void RunFrames(int frames)
     {
-        for (int i = (int)Math.Round(seconds * 60f); i > 0; i--) Engine.Frame();
+        for (int i = frames; i > 0; i--) Engine.Frame();
     }
 
     // Runs one command of the start: a key name, hold KEY SECONDS, click METHOD [ARG...],
@@ -152,11 +153,12 @@ public class GameScene
         switch (words[0])
         {
             case "hold":
-                Input.Hold(Key(words[1]), (int)Math.Round(Number(words[2]) * 60f));
-                RunFrames(Number(words[2]));
+                int frames = Frames(words[2]);
+                Input.Hold(Key(words[1]), frames);
+                RunFrames(frames);
                 return;
             case "wait":
-                RunFrames(Number(words[1]));
+                RunFrames(Frames(words[1]));
                 return;
             case "set":
                 if (words[1] == "SHOOTBAR" && Gui.SHOOTBAR.interactable) Gui.SHOOTBAR.value = Number(words[2]);

@@ -24,7 +24,7 @@ namespace UnityEngine
             Time.Advance();
             foreach (MonoBehaviour b in Live<MonoBehaviour>().Where(b => b.awoken && !b.started && b.enabled))
             {
-                if (!b || b.started) continue;
+                if (!b) continue;
                 b.started = true;
                 Send(b, "Start");
             }
