@@ -523,6 +523,7 @@ public class GameManager : Singleton<GameManager>
         foreach (GameObject brk in BRICK_LIST) {
             brk.GetComponent<Renderer>().material.SetTexture("_MainTex", BrickTextureList[idx]);
             BrickVal = idx;
+            FixBrickTxtrSize(brk, brk.transform.localScale);
         }
     } // SetBrickSprite
     /// <summary>

@@ -61,8 +61,7 @@ public class Hammer : Unit {
         if (GO == null || GO.GetComponent<Rigidbody>() == null) {
             return false;
         }
-        GO.AddComponent<HingeJoint>();
-        HingeJoint joint = GO.GetComponent<HingeJoint>();
+        HingeJoint joint = GO.AddComponent<HingeJoint>();
         joint.axis = Vector3.forward;
         joint.anchor = Anchor;
         joint.autoConfigureConnectedAnchor = true;

@@ -132,6 +132,8 @@ public class PlayTests
             Assert.Equal("3", play.Gui.ShootersText.text);
             Assert.Equal(HammerState.Ready, hammer.State);
             Assert.Equal(DataManager.LevelData.Load(2).ShootPos, hammer.GetPosition() + hammer.Anchor);
+            hammer.Reset();
+            Assert.All(hammer.GO.GetComponents<HingeJoint>(), j => Assert.Equal(hammer.Anchor, j.anchor));
         }
     }
 
