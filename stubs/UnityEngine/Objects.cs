@@ -56,8 +56,7 @@ namespace UnityEngine
 
         public static Object[] FindObjectsOfType(Type type)
         {
-            return Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components)
-                .Where(type.IsInstanceOfType).ToArray();
+            return Engine.Live<Component>().Where(type.IsInstanceOfType).ToArray();
         }
 
         // Only one scene is ever loaded, so every object lasts until the engine shuts down.
@@ -126,7 +125,6 @@ namespace UnityEngine
             copy.components = new List<Component>();
             foreach (Component c in components) copy.Attach(c.Clone());
             copy.transform = copy.GetComponent<Transform>();
-            copy.transform.children.Clear();
             copy.transform.parent = parent;
             copy.transform.position = position + rotation * (transform.position - origin);
             copy.transform.rotation = rotation * transform.rotation;
