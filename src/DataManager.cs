@@ -213,7 +213,7 @@ public class DataManager : Singleton<DataManager>
     void Awake()
     {
         // Inform the app version
-        Singleton<LogManager>.I.Write("GLASSSMASH v" + 1.2f.ToString("F1") + "." + 193.ToString());
+        Singleton<LogManager>.I.Write("GLASSSMASH v" + GAME.APP_VER.ToString("F1") + "." + GAME.APP_BUILD.ToString());
 
         // Load the profile
         this.LoadProfile();

@@ -39,7 +39,7 @@ public class GUIManager : Singleton<GUIManager>
     void Start()
     {
         // Set the version label
-        this.AppVersionText.text = "v" + 1.2f.ToString("F1") + "." + 193.ToString();
+        this.AppVersionText.text = "v" + GAME.APP_VER.ToString("F1") + "." + GAME.APP_BUILD.ToString();
 
         // Set SOUND OFF sprite
         this.SfxOffSprite1.SetActive(!Singleton<DataManager>.I.PROFILE.Sfx);

@@ -91,9 +91,9 @@ public class GameManager : Singleton<GameManager>
 
 
     // Get the version of application
-    private float GetAppVersion() { return 1.2f; }
+    private float GetAppVersion() { return GAME.APP_VER; }
     // Get the build of application
-    private float GetAppBuild() { return 193.0f; }
+    private float GetAppBuild() { return GAME.APP_BUILD; }
 
     /// <summary>
     /// Awake is called when the script instance is being loaded.
