@@ -125,8 +125,8 @@ public class GameManager : Singleton<GameManager>
             if ((HAMMER.State == HammerState.Ready) || (HAMMER.State == HammerState.Rotating)) {
                 // The arrow keys move the shootbar by a quarter of its range per second. Sweeping
                 // the whole bar from 0 to 1 therefore takes 4 seconds.
-                if (Input.GetKey(KeyCode.LeftArrow)) Singleton<GUIManager>.I.SHOOTBAR.value -= Time.deltaTime / 4.0f;
-                else if (Input.GetKey(KeyCode.RightArrow)) Singleton<GUIManager>.I.SHOOTBAR.value += Time.deltaTime / 4.0f;
+                if (Input.GetKey(KeyCode.LeftArrow)) Singleton<GUIManager>.I.SHOOTBAR.value -= Time.deltaTime / CTRL.KBD_SPEED;
+                else if (Input.GetKey(KeyCode.RightArrow)) Singleton<GUIManager>.I.SHOOTBAR.value += Time.deltaTime / CTRL.KBD_SPEED;
                 if (Input.GetKey(KeyCode.UpArrow) || Input.GetKey(KeyCode.Space)) ShootTheHammer();
             }
         }
@@ -197,12 +197,12 @@ public class GameManager : Singleton<GameManager>
             Result = false;
             // The first second after a shot is ignored. Otherwise the hammer could still count as
             // sleeping at the moment of launch and be faded out straight away.
-            if (HAMMER.GetTimerValue() > 1.0f) { // Wait at least 1 sec
+            if (HAMMER.GetTimerValue() > MAIN.HAMM_NOCHKTIME) { // Wait at least 1 sec
                 if (HAMMER.IsSleeping()) { // If hammer stop
                     HAMMER.State = HammerState.Stopped;
                     StartCoroutine(FadeHammer());
                 }
-                else if (HAMMER.GetPosition().magnitude > 12.0f) { // If hammer fall out of the board
+                else if (HAMMER.GetPosition().magnitude > MAIN.OUT_ZONE) { // If hammer fall out of the board
                     HAMMERS--;
                     HAMMER.State = HammerState.Stopped; NeedHammerReset = true;
                 }
@@ -220,7 +220,7 @@ public class GameManager : Singleton<GameManager>
             // A target that leaves the board counts as smashed, exactly like one broken by impact,
             // so it still adds to TARGETS or FOULS.
             if (!Trg.IsBroken() && !Trg.IsSleeping()) { // If target is not broken yet
-                if (Trg.GetPosition().magnitude > 12.0f) { // If target fall out of the board
+                if (Trg.GetPosition().magnitude > MAIN.OUT_ZONE) { // If target fall out of the board
                     // The debris prefab is chosen by target kind, so DebrisPrefabList must have an
                     // entry for every kind index.
                     Trg.Smash(DebrisPrefabList[(int)Trg.Kind]);
@@ -241,7 +241,7 @@ public class GameManager : Singleton<GameManager>
         foreach (GameObject Ball in BALL_LIST) {
             // Balls more than 12 units from the origin have fallen off the board. They are ignored
             // so that a falling ball cannot block the level check forever.
-            if ((Ball.transform.position.magnitude < 12.0f) && !Ball.GetComponent<Rigidbody>().IsSleeping()) {
+            if ((Ball.transform.position.magnitude < MAIN.OUT_ZONE) && !Ball.GetComponent<Rigidbody>().IsSleeping()) {
                 Result = false; break;
             }
         }
@@ -253,7 +253,7 @@ public class GameManager : Singleton<GameManager>
     public bool CheckLevel() {
         // The board is checked about three times a second rather than every frame. LevelTimer is
         // reset only when a check actually runs.
-        if (LevelTimer.GetSeconds() > 0.32f) {
+        if (LevelTimer.GetSeconds() > MAIN.CHECKTIME) {
             // All three checks are evaluated up front instead of being short-circuited.
             // CheckTargets has side effects (it smashes out-of-bounds targets), so it must run
             // every time.
@@ -269,14 +269,14 @@ public class GameManager : Singleton<GameManager>
                     if (!IsSingleMode()) {
                         // Campaign progress unlocks the next level. At the final level it sets the
                         // Done flag instead.
-                        if (GetLevel() < 48) Singleton<DataManager>.I.PROFILE.Level = GetLevel() + 1;
+                        if (GetLevel() < GAME.LEVELS_COUNT) Singleton<DataManager>.I.PROFILE.Level = GetLevel() + 1;
                         else if (!Singleton<DataManager>.I.PROFILE.Done) Singleton<DataManager>.I.PROFILE.Done = true;
                         Singleton<DataManager>.I.SaveProfile(); // Save player profile
                     }
                     SetLevelDonePhase(1);
                     Singleton<LogManager>.I.Write("Level " + GetLevel() + " successfully completed");
                     Debug.Log("YOU WON!");
-                    if (GetLevel() < 48) {
+                    if (GetLevel() < GAME.LEVELS_COUNT) {
                         SetState(GameState.PauseState);
                         Singleton<GUIManager>.I.ShowMap(false);
                     } else { // End of game - Completed game
@@ -463,7 +463,7 @@ public class GameManager : Singleton<GameManager>
                 // JointMotor is a struct. The copy has to be edited and then assigned back to the
                 // hinge for the change to take effect.
                 JointMotor HamMotor = HAMMER.GO.GetComponent<HingeJoint>().motor;
-                HamMotor.targetVelocity = 1200.0f * ForceCoeff;
+                HamMotor.targetVelocity = CTRL.MAX_ANGLE_SPEED * ForceCoeff;
                 HAMMER.GO.GetComponent<HingeJoint>().motor = HamMotor;
                 ShootbarCurrValue = Singleton<GUIManager>.I.SHOOTBAR.value;
                 RotDir = ForceCoeff > 0.0f ? 1 : -1;
@@ -481,9 +481,9 @@ public class GameManager : Singleton<GameManager>
         HAMMER.ResetTimer();
         // Fades the alpha to zero over 0.6 seconds. Each frame removes its share of the 0.6
         // seconds from the alpha.
-        while (HAMMER.GetTimerValue() < 0.6f) {
+        while (HAMMER.GetTimerValue() < MAIN.HAMM_FADE_TIME) {
             Color col = HAMMER.GO.GetComponent<Renderer>().material.color;
-            HAMMER.GO.GetComponent<Renderer>().material.color = new Color(col.r, col.g, col.b, col.a - (Time.deltaTime / 0.6f));
+            HAMMER.GO.GetComponent<Renderer>().material.color = new Color(col.r, col.g, col.b, col.a - (Time.deltaTime / MAIN.HAMM_FADE_TIME));
             yield return null;
         }
         RemoveHammerFromGameBoard();
@@ -562,9 +562,7 @@ public class GameManager : Singleton<GameManager>
         foreach (DataManager.BallData bld in LEVDATA.BallList) {
             GameObject NewObj = (GameObject)Instantiate(BallPrefab, bld.Pos, Quaternion.identity);
             NewObj.transform.parent = LEVEL_PARENT.transform; NewObj.transform.localScale = bld.Scl;
-            // This sleep threshold is lower than Unity's default, so balls keep simulating through
-            // slow rolls instead of freezing early.
-            NewObj.GetComponent<Rigidbody>().sleepThreshold = 0.031f;
+            NewObj.GetComponent<Rigidbody>().sleepThreshold = MAIN.BALL_SLEEP_THOLD;
             NewObj.GetComponent<Renderer>().material.SetTextureScale("_MainTex", new Vector2(bld.Scl.x, bld.Scl.y));
             BALL_LIST.Add(NewObj);
         }
@@ -618,13 +616,13 @@ public class GameManager : Singleton<GameManager>
         // alpha.
         float A0 = Trg.GO.transform.GetChild(0).GetComponent<Renderer>().materials[0].color.a;
         float A1 = Trg.GO.transform.GetChild(0).GetComponent<Renderer>().materials[1].color.a;
-        while (Trg.GetDestrTime() < 3.0f) {
+        while (Trg.GetDestrTime() < MAIN.DEBR_FADE_TIME) {
             for (int i = 0; i < Trg.GO.transform.childCount; i++) {
                 Color col = Trg.GO.transform.GetChild(i).GetComponent<Renderer>().materials[0].color;
-                col.a -= (A0 * Time.deltaTime / 3.0f);
+                col.a -= (A0 * Time.deltaTime / MAIN.DEBR_FADE_TIME);
                 Trg.GO.transform.GetChild(i).GetComponent<Renderer>().materials[0].color = col;
                 col = Trg.GO.transform.GetChild(i).GetComponent<Renderer>().materials[1].color;
-                col.a -= (A1 * Time.deltaTime / 3.0f);
+                col.a -= (A1 * Time.deltaTime / MAIN.DEBR_FADE_TIME);
                 Trg.GO.transform.GetChild(i).GetComponent<Renderer>().materials[1].color = col;
             }
             yield return null;
@@ -675,8 +673,8 @@ public class GameManager : Singleton<GameManager>
         // Glancing or separating contacts (a negative dot product) add no force.
         if (DP < 0.0f) DP = 0.0f; ColForce = ColForce * DP;
         // Smash target according forces, destroy the target and add force to children
-        if (((ColType == 1) && (ColForce.magnitude > 0.5f)) || ((ColType == 2) && (ColForce.magnitude > 0.55f)) ||
-            ((ColType == 3) && (ColForce.magnitude > 0.45f))) {
+        if (((ColType == 1) && (ColForce.magnitude > COLL.WALL_BREAK)) || ((ColType == 2) && (ColForce.magnitude > COLL.TARGET_BREAK)) ||
+            ((ColType == 3) && (ColForce.magnitude > COLL.HAMMER_BREAK))) {
             trg.Smash(DebrisPrefabList[(int)trg.Kind]);
             StartCoroutine(ProcessSmashedTarget(trg));
             Singleton<SfxManager>.I.PlayGlassSfx((int)trg.Kind);
@@ -685,20 +683,20 @@ public class GameManager : Singleton<GameManager>
             if ((ColType == 1) || (ColType == 2)) {
                 // The scatter impulse is capped at 0.25 per axis. Each piece also gets a random
                 // tilt of up to 45 degrees around the z axis.
-                RandForceX = Mathf.Clamp(ColForce.x * 0.12f, -0.25f, 0.25f);
-                RandForceY = Mathf.Clamp(ColForce.y * 0.12f, -0.25f, 0.25f);
+                RandForceX = Mathf.Clamp(ColForce.x * COLL.TARG_DEBRIS_PUSH_COEF, -COLL.PUSH_DEBRIS_FORCE, COLL.PUSH_DEBRIS_FORCE);
+                RandForceY = Mathf.Clamp(ColForce.y * COLL.TARG_DEBRIS_PUSH_COEF, -COLL.PUSH_DEBRIS_FORCE, COLL.PUSH_DEBRIS_FORCE);
             } else {
-                RandForceX = Mathf.Clamp(ColForce.x * 0.1f, -0.25f, 0.25f);
-                RandForceY = Mathf.Clamp(ColForce.y * 0.1f, -0.25f, 0.25f);
+                RandForceX = Mathf.Clamp(ColForce.x * COLL.HAMMER_DEBRIS_PUSH_COEF, -COLL.PUSH_DEBRIS_FORCE, COLL.PUSH_DEBRIS_FORCE);
+                RandForceY = Mathf.Clamp(ColForce.y * COLL.HAMMER_DEBRIS_PUSH_COEF, -COLL.PUSH_DEBRIS_FORCE, COLL.PUSH_DEBRIS_FORCE);
             }
             for (int i = 0; i < trg.GO.transform.childCount; i++) { // Process all holders
-                Vector3 RandForce = Quaternion.AngleAxis(UnityEngine.Random.Range(-45.0f, 45.0f), Vector3.forward) * new Vector3(RandForceX, RandForceY, 0.0f);
+                Vector3 RandForce = Quaternion.AngleAxis(UnityEngine.Random.Range(-COLL.SPLASH_HALF_ANG, COLL.SPLASH_HALF_ANG), Vector3.forward) * new Vector3(RandForceX, RandForceY, 0.0f);
                 trg.GO.transform.GetChild(i).GetComponent<Rigidbody>().AddForce(RandForce, ForceMode.Impulse);
             }
             if (trg.Foul) FOULS++; else TARGETS++;
             return true;
         }
-        else if (ColForce.magnitude > 0.01f) Singleton<SfxManager>.I.PlaySfx(Sfx.Contact, ColForce.magnitude / 0.45f); // Collision of moving target
+        else if (ColForce.magnitude > 0.01f) Singleton<SfxManager>.I.PlaySfx(Sfx.Contact, ColForce.magnitude / COLL.HAMMER_BREAK); // Collision of moving target
         return false;
     } // ProcessTargetCollision
 
@@ -723,7 +721,7 @@ public class GameManager : Singleton<GameManager>
         while (SumAngle < Angle) {
             // The speed is proportional to the total angle, so any reset finishes in about a third
             // of a second. The last step is clipped so it cannot overshoot.
-            float A = Angle * Time.deltaTime * 3.0f;
+            float A = Angle * Time.deltaTime * MAIN.ROTR_RETURN_SPEED;
             if ((A + SumAngle) > Angle) A = Angle - SumAngle;
             ROTATOR.GO.transform.Rotate(Vector3.forward, A * RotDir);
             SumAngle += A;
@@ -737,10 +735,10 @@ public class GameManager : Singleton<GameManager>
     IEnumerator ResetShootbarValue() {
         float NewVal = 0.0f; float InitVal = Singleton<GUIManager>.I.SHOOTBAR.value;
         ShootbarTimer.Reset();
-        while (ShootbarTimer.GetSeconds() < 0.25f) {
+        while (ShootbarTimer.GetSeconds() < MAIN.SHOOTBAR_RESET_TIME) {
             // The bar moves linearly to 0.5 over 0.25 seconds and is clamped so it never crosses
             // the centre. It is set to exactly 0.5 at the end.
-            NewVal = Singleton<GUIManager>.I.SHOOTBAR.value + (0.5f - InitVal) * Time.deltaTime / 0.25f;
+            NewVal = Singleton<GUIManager>.I.SHOOTBAR.value + (0.5f - InitVal) * Time.deltaTime / MAIN.SHOOTBAR_RESET_TIME;
             if (((InitVal < 0.5f) && (NewVal > 0.5f)) || ((InitVal > 0.5f) && (NewVal < 0.5f))) NewVal = 0.5f;
             Singleton<GUIManager>.I.SHOOTBAR.value = NewVal;
             yield return null;

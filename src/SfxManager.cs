@@ -87,7 +87,7 @@ public class SfxManager : Singleton<SfxManager>
         if (Audio.enabled) {
             // Each glass kind has two clips stored one after another starting at Glass1. For
             // example, kind 2 plays clip Glass1+4 and then Glass1+5 on the next call.
-            Audio.PlayOneShot(GameSfx[(int)Sfx.Glass1 + GlassKind * 2 + TargSfxCounter[GlassKind]], vol);
+            Audio.PlayOneShot(GameSfx[(int)Sfx.Glass1 + GlassKind * MAIN.SFX_PER_TARGET + TargSfxCounter[GlassKind]], vol);
             TargSfxCounter[GlassKind] = (TargSfxCounter[GlassKind] < 1) ? (TargSfxCounter[GlassKind] + 1) : 0;
         }
     } // PlayGlassSfx
