@@ -507,7 +507,7 @@ public class GameManager : Singleton<GameManager>
     /// </summary>
     public void CreateBricks() {
         foreach (DataManager.BrickData brkd in LEVDATA.BrickList) {
-            GameObject NewObj = (GameObject)Instantiate(BrickPrefab, brkd.Pos, brkd.Rot);
+            GameObject NewObj = Instantiate(BrickPrefab, brkd.Pos, brkd.Rot);
             // The texture is applied and scaled before the parent and scale are set.
             // FixBrickTxtrSize uses the level-data scale, not the transform.
             NewObj.GetComponent<Renderer>().material.SetTexture("_MainTex", BrickTextureList[BrickVal]);
@@ -560,7 +560,7 @@ public class GameManager : Singleton<GameManager>
     /// </summary>
     public void CreateBalls() {
         foreach (DataManager.BallData bld in LEVDATA.BallList) {
-            GameObject NewObj = (GameObject)Instantiate(BallPrefab, bld.Pos, Quaternion.identity);
+            GameObject NewObj = Instantiate(BallPrefab, bld.Pos, Quaternion.identity);
             NewObj.transform.parent = LEVEL_PARENT.transform; NewObj.transform.localScale = bld.Scl;
             NewObj.GetComponent<Rigidbody>().sleepThreshold = MAIN.BALL_SLEEP_THOLD;
             NewObj.GetComponent<Renderer>().material.SetTextureScale("_MainTex", new Vector2(bld.Scl.x, bld.Scl.y));

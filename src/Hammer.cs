@@ -17,7 +17,7 @@ public class Hammer : Unit {
         InitPos = Pos;
         Vector3 spwp = InitPos - Anchor;
         GO = UnityEngine.Object.Instantiate(Pref,
-            new Vector3(spwp.x, spwp.y, 0f), Quaternion.identity) as GameObject;
+            new Vector3(spwp.x, spwp.y, 0f), Quaternion.identity);
             GO.GetComponent<Rigidbody>().sleepThreshold = MAIN.HAMM_SLEEP_THOLD;
             AddHingeJoint();
             AttachToParent(Parn);

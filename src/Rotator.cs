@@ -11,7 +11,7 @@ public class Rotator : Unit {
     public Rotator(GameObject Pref, Vector3 InitPos, GameObject Parn) {
         // Placed at z = 1, behind the play plane.
         GO = GameObject.Instantiate (Pref,
-            new Vector3(InitPos.x, InitPos.y, 1f), Quaternion.identity) as GameObject;
+            new Vector3(InitPos.x, InitPos.y, 1f), Quaternion.identity);
             AttachToParent(Parn);
     }
 

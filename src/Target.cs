@@ -14,7 +14,7 @@ public class Target : Unit {
     // ##############################
     public Target(GameObject Prfb, Vector3 InitPos, Quaternion InitOrient,
         int Knd, bool IsFoul, GameObject Parent) {
-        GO = GameObject.Instantiate(Prfb, InitPos, InitOrient) as GameObject;
+        GO = GameObject.Instantiate(Prfb, InitPos, InitOrient);
         // The int must match a TargetKind value; it is cast without a range check.
         Kind = (TargetKind)Knd;
         GO.GetComponent<Rigidbody>().sleepThreshold = MAIN.TARG_SLEEP_THOLD;
