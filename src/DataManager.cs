@@ -162,7 +162,7 @@ public class DataManager : Singleton<DataManager>
             // Writes into the project's Resources folder under the same "Level" + N name that Load
             // asks Resources for, so a saved level 3 becomes Level3.xml and is later found as
             // "Level3".
-            string path = Application.dataPath + "/Resources/Level" + (LevNo).ToString() + ".xml";
+            string path = Application.dataPath + "/Resources/Level" + LevNo.ToString() + ".xml";
             var serializer = new XmlSerializer(typeof(LevelData));
             var stream = new StreamWriter(path, false, Encoding.UTF8);
             serializer.Serialize(stream, this);
@@ -299,20 +299,17 @@ public class DataManager : Singleton<DataManager>
 
         foreach (GameObject go in Singleton<GameManager>.I.BRICK_LIST)
         {
-            var BRK = new BrickData(go);
-            LEV.BrickList.Add(BRK);
+            LEV.BrickList.Add(new BrickData(go));
         }
 
         foreach (GameObject go in Singleton<GameManager>.I.BALL_LIST)
         {
-            var BAL = new BallData(go);
-            LEV.BallList.Add(BAL);
+            LEV.BallList.Add(new BallData(go));
         }
 
         foreach (Target trg in Singleton<GameManager>.I.TARGET_LIST)
         {
-            var TRG = new TargetData(trg);
-            LEV.TargetList.Add(TRG);
+            LEV.TargetList.Add(new TargetData(trg));
         }
 
         LEV.Save(LevNo);

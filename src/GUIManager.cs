@@ -754,7 +754,7 @@ public class GUIManager : Singleton<GUIManager>
         GameObject BRK = Instantiate(Singleton<GameManager>.I.BrickPrefab, Vector3.zero, EditorMovedGO.transform.rotation);
         BRK.GetComponent<Renderer>().material.SetTexture("_MainTex", Singleton<GameManager>.I.BrickTextureList[Singleton<GameManager>.I.BrickVal]);
         BRK.transform.parent = Singleton<GameManager>.I.LEVEL_PARENT.transform; // set parent
-        BRK.transform.localScale = new Vector3(EditorMovedGO.transform.localScale.x, EditorMovedGO.transform.localScale.y, EditorMovedGO.transform.localScale.z);
+        BRK.transform.localScale = EditorMovedGO.transform.localScale;
         Singleton<GameManager>.I.FixBrickTxtrSize(BRK, BRK.transform.localScale); // texture tiling
         Singleton<GameManager>.I.BRICK_LIST.Add(BRK); // Update list
     }

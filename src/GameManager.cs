@@ -769,13 +769,11 @@ public class GameManager : Singleton<GameManager>
         HAMMER.SetInitPos(LEVDATA.ShootPos);
         LEVDATA.BrickList.Clear();
         foreach (GameObject GO in BRICK_LIST) {
-            DataManager.BrickData Brk = new DataManager.BrickData(GO);
-            LEVDATA.BrickList.Add(Brk);
+            LEVDATA.BrickList.Add(new DataManager.BrickData(GO));
         }
         LEVDATA.TargetList.Clear();
         foreach (Target Trg in TARGET_LIST) {
-            DataManager.TargetData Tgd = new DataManager.TargetData(Trg);
-            LEVDATA.TargetList.Add(Tgd);
+            LEVDATA.TargetList.Add(new DataManager.TargetData(Trg));
         }
         // GOAL is recomputed because targets may have been added or removed in the editor.
         GOAL = 0;
