@@ -14,18 +14,16 @@ namespace UnityEngine
     public class Material : Object
     {
         Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-        Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
 
         public Color color { get; set; } = Color.white;
         public void SetTexture(string name, Texture value) { textures[name] = value; }
         public Texture GetTexture(string name) { Texture t; return textures.TryGetValue(name, out t) ? t : null; }
-        public void SetTextureScale(string name, Vector2 value) { scales[name] = value; }
+        public void SetTextureScale(string name, Vector2 value) { } // tiling only matters when drawn
 
         internal Material Clone()
         {
             Material copy = (Material)Copy();
             copy.textures = new Dictionary<string, Texture>(textures);
-            copy.scales = new Dictionary<string, Vector2>(scales);
             return copy;
         }
     }
