@@ -77,7 +77,7 @@ public class GameScene
 
         var sfx = Make("SfxManager", root);
         Audio = sfx.AddComponent<AudioSource>();
-        var clips = Enum.GetNames(typeof(Sfx)).Take((int)Sfx.Glass1).Concat(Enumerable.Range(1, 14).Select(i => "Glass" + i));
+        var clips = Enum.GetNames(typeof(Sfx)).Take((int)Sfx.Glass1).Concat(Enumerable.Range(1, Enum.GetNames(typeof(TargetKind)).Length * MAIN.SFX_PER_TARGET).Select(i => "Glass" + i));
         Serialize(sfx.AddComponent<SfxManager>(), "GameSfx", clips.Select(n => new AudioClip { name = n }).ToList());
 
         var canvas = Make("Canvas", root);
